@@ -30,9 +30,8 @@ public class GoalReachedNotifier : MonoBehaviour
 
          currentBubbleCount += 1;
 
-        // Strictly greater: with the default 15, victory fires on the 16th bubble, then counting
-        // restarts from zero.
-        if (currentBubbleCount > bubblesToReachedGoal)
+        // With the default 15, victory fires on the 15th bubble, then counting restarts from zero.
+        if (currentBubbleCount >= bubblesToReachedGoal)
         {
             OnVictoryNotify?.Invoke();
             ResetBubbles();
