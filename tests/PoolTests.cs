@@ -45,11 +45,13 @@ namespace Bubbles.Tests
             Assert.Same(unit, prefab.Get<PooledMonoBehaviour>());
 
             bool called = false;
+            unit.transform.SetParent(null, false);
             unit.ReturnToPool(1f, () => called = true);
             PlayerLoop.RunFrame(0.5f);
             Assert.False(called);
             PlayerLoop.RunFrame(0.6f);
             Assert.True(called);
+            Assert.Same(pool, unit.transform.parent);
         }
 
         [Fact]

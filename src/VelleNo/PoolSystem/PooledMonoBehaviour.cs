@@ -10,7 +10,7 @@ namespace VelleNo.PoolSystem
         {
             // A zero delay skips the callback and just disables the object.
             if (_delay == 0) {
-                StartCoroutine(Vanished());
+                pool.StartCoroutine(Vanished());
             }else {
                 StartCoroutine(ReturnToPoolAfeterSeconds(_delay, _doItAfterSeconds));
             }
@@ -19,8 +19,8 @@ namespace VelleNo.PoolSystem
         private IEnumerator Vanished()
         {
             gameObject.SetActive(false);
-            // Waiting until the end of the frame lets the disable finish before the object is
-            // reparented under the pool.
+            // Runs on the pool, as disabling the object stops its own coroutines; waiting until the
+            // end of the frame lets the disable finish before the object is reparented under the pool.
             yield return new WaitForEndOfFrame();
             CheckIfItNeedsToReturnToOriginalParent();
         }
@@ -32,7 +32,7 @@ namespace VelleNo.PoolSystem
             {
                 _doItAfterSeconds?.Invoke();
             }
-            yield return Vanished();
+            pool.StartCoroutine(Vanished());
             CheckIfItNeedsToReturnToOriginalParent();
         }   
     }
