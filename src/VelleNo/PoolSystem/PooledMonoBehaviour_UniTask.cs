@@ -39,10 +39,12 @@ namespace VelleNo.PoolSystem
 
             await UniTask.Yield(PlayerLoopTiming.LastPostLateUpdate, cancellationToken: cancellationTokenSource.Token);
 
-            // Checks whether the Unity object was destroyed during the wait before touching its
-            // GameObject.
-            if (this != null)
-                gameObject.SetActive(false);
+            // A Unity object destroyed during the wait ends the return as a cancellation does,
+            // before its GameObject or Transform is touched.
+            if (this == null)
+                throw new OperationCanceledException();
+
+            gameObject.SetActive(false);
 
             CheckIfItNeedsToReturnToOriginalParent();
         }
