@@ -12,7 +12,7 @@ namespace VelleNo.PoolSystem
             if (_delay == 0) {
                 pool.StartCoroutine(Vanished());
             }else {
-                StartCoroutine(ReturnToPoolAfeterSeconds(_delay, _doItAfterSeconds));
+                StartCoroutine(ReturnToPoolAfterSeconds(_delay, _doItAfterSeconds));
             }
         }
 
@@ -25,7 +25,7 @@ namespace VelleNo.PoolSystem
             CheckIfItNeedsToReturnToOriginalParent();
         }
 
-        private IEnumerator ReturnToPoolAfeterSeconds(float _delay, Action _doItAfterSeconds)
+        private IEnumerator ReturnToPoolAfterSeconds(float _delay, Action _doItAfterSeconds)
         {
             yield return new WaitForSeconds(_delay);
             if (_doItAfterSeconds != null)

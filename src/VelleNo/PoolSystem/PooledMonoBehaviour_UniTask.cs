@@ -20,7 +20,7 @@ namespace VelleNo.PoolSystem
                 if (_delay == 0)
                     await Vanished();
                 else
-                    await ReturnToPoolAfeterSeconds(_delay, _doItAfterSeconds);
+                    await ReturnToPoolAfterSeconds(_delay, _doItAfterSeconds);
 
                 // Swapping in a fresh token cancels any other pending return for this object once
                 // this one completes.
@@ -49,7 +49,7 @@ namespace VelleNo.PoolSystem
             CheckIfItNeedsToReturnToOriginalParent();
         }
 
-        private async UniTask ReturnToPoolAfeterSeconds(float _delay, Action _doItAfterSeconds)
+        private async UniTask ReturnToPoolAfterSeconds(float _delay, Action _doItAfterSeconds)
         {
             await UniTask.WaitForSeconds(_delay, false, PlayerLoopTiming.Update, cancellationTokenSource.Token);
 
