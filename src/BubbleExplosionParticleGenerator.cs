@@ -19,7 +19,6 @@ public class BubbleExplosionParticleGenerator : MonoBehaviour
 
     public ExplosionParticlePlayer Spawn()
     {
-        var obj = particlePlayerPrefab.Get<ExplosionParticlePlayer>(null, true);
-        return obj;
+        return particlePlayerPrefab.Get<ExplosionParticlePlayer>(null, true);
     }
 }

@@ -75,8 +75,7 @@ namespace VelleNo.PoolSystem
 
         public virtual void InitPooledBehaviour(string _newObjName, Transform _parent)
         {
-            GameObject temp = gameObject;
-            temp.name += _newObjName;
+            gameObject.name += _newObjName;
             // Disabling here fires OnReturnToPool, which is how each freshly made instance enters
             // the available queue.
             transform.SetParent(_parent, true);
