@@ -25,7 +25,7 @@ public class GoalReachedNotifier : MonoBehaviour
     {
         var layerName = LayerMask.LayerToName(other.gameObject.layer);
         // Matched by layer name, so renaming the "Bubble" layer stops all counting.
-        if (layerName != "Bubble")
+        if (layerName != LayerNames.Bubble)
             return;
 
          currentBubbleCount += 1;
